@@ -1,6 +1,4 @@
-using ObveZa.Ad;
 using ObveZa.MonoBehaviour.WWW.Json;
-using ObveZa.Util;
 using UnityEngine;
 using System.Collections.Generic;     // リストを使ってみる　
 using LitJson;

@@ -68,6 +68,8 @@ public class NewStageModeManager : MonoBehaviour
         Miss,
         Stop,
         End,                    // クリア演出待ち
+        Ready,
+        Set,
     }
 
     public static bool TryFlag = false;

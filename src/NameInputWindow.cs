@@ -1,0 +1,7 @@
+/// <summary>
+/// Whether the player has entered a name.
+/// </summary>
+public static class NameInputWindow
+{
+	public static bool AlreadyNameInputFlag;
+}

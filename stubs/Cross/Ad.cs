@@ -1,0 +1,71 @@
+// Stand-in for the maker's ad plugins: the interstitial (Cross.Android.Ad.AdController) and the
+// banner (BannerController), where no ad is ever shown, and the rewarded video managers
+// (AdmobVideoMediationManager, UnityAdsManager), where the video counts as watched at once.
+using System;
+using UnityEngine;
+
+namespace Cross.Android.Ad
+{
+	public class AdController : UnityEngine.MonoBehaviour
+	{
+		public void Load()
+		{
+			Debug.Log("[ad] interstitial load: there is no ad");
+		}
+
+		/// <summary>There is no ad to show, so onClosed is called at once with false.</summary>
+		public void Show(Action<bool> onClosed)
+		{
+			Debug.Log("[ad] interstitial show: there is no ad");
+			if (onClosed != null)
+			{
+				onClosed(false);
+			}
+		}
+	}
+
+	public class BannerController
+	{
+		public bool IsShown { get; private set; }
+
+		public void Play()
+		{
+			IsShown = true;
+			Debug.Log("[ad] banner shown");
+		}
+
+		public void Close()
+		{
+			IsShown = false;
+			Debug.Log("[ad] banner closed");
+		}
+	}
+}
+
+public class AdmobVideoMediationManager
+{
+	public static readonly AdmobVideoMediationManager instance = new AdmobVideoMediationManager();
+
+	Action action;
+
+	/// <summary>The reward to run once the video has been watched.</summary>
+	public void SetAction(Action action)
+	{
+		this.action = action;
+	}
+
+	public void Show()
+	{
+		Debug.Log("[ad] rewarded video watched");
+		if (action != null)
+		{
+			action();
+		}
+	}
+}
+
+public static class UnityAdsManager
+{
+	/// <summary>Seconds the game waits for a video before giving up.</summary>
+	public static float TimeLimit = 10f;
+}

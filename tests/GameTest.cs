@@ -1,0 +1,101 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using GameHost;
+using Microsoft.Data.Sqlite;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts the game afresh, as a new run of the program: the scripts' static state set
+/// back, its own data folder, a fixed random seed and English; it fails if a script threw.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+	protected GameTest()
+	{
+		Directory.CreateDirectory(dataDir);
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
+		Environment.SetEnvironmentVariable("LC_ALL", null);
+		Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
+		Environment.SetEnvironmentVariable("GAME_TWITTER_APP", null);
+		Environment.SetEnvironmentVariable("GAME_DEVICE_ID", "test-device");
+		Environment.SetEnvironmentVariable("GAME_MAC_ADDRESS", null);
+		ResetStatics(typeof(Engine).Assembly);
+		ResetStatics(typeof(Boot).Assembly);
+		Engine.Log = TextWriter.Null;
+		UnityEngine.Random.InitState(1);
+	}
+
+	/// <summary>A new run: the static fields as a fresh process has them.</summary>
+	static void ResetStatics(Assembly assembly)
+	{
+		foreach (Type type in assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition && !t.Name.Contains('<')))
+		{
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (!field.IsLiteral && !field.IsInitOnly)
+				{
+					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+				}
+			}
+			if (type.TypeInitializer != null)
+			{
+				type.TypeInitializer.Invoke(null, null);
+			}
+		}
+	}
+
+	/// <summary>Starts the game on that scene and runs its first frame.</summary>
+	protected static void Start(string scene = Boot.FirstScene)
+	{
+		Boot.Start(scene);
+		Frames(1);
+	}
+
+	protected static void Frames(int count)
+	{
+		Engine.RunFrames(count);
+	}
+
+	protected static void Click(string name)
+	{
+		Assert.StartsWith("clicked", Commands.Click(name));
+	}
+
+	protected static void Send(string name, string method, string argument = null)
+	{
+		Assert.StartsWith("sent", Commands.Send(name, method, argument));
+	}
+
+	/// <summary>The component on the live object of that name (active ones first).</summary>
+	protected static T Find<T>(string name) where T : Component
+	{
+		return Engine.AllObjects.Where(o => o.name == name).OrderBy(o => o.activeInHierarchy ? 0 : 1)
+			.Select(o => o.GetComponent<T>()).First(c => c != null);
+	}
+
+	protected static SaveData.Data Data
+	{
+		get { return SaveData.instance.data; }
+	}
+
+	public void Dispose()
+	{
+		var thrown = Engine.Exceptions.ToList();
+		SqliteConnection.ClearAllPools();
+		try
+		{
+			Directory.Delete(dataDir, true);
+		}
+		catch (IOException)
+		{
+		}
+		Assert.Empty(thrown);
+	}
+}
