@@ -726,14 +726,12 @@ public class NewStageModeManager : MonoBehaviour
 
                 }
 
-                // Stars are saved only on a strict improvement or a first clear. Otherwise
-                // prevStarTotal keeps its old value for the star animation.
+                // Read before saving, so that only the stars newly earned count as new.
+                prevStarTotal = GetPrevStarTotal(stageNumber, stageStarsCount);
+                // Stars are saved only on a strict improvement or a first clear.
                 if (stageNumber > stageStarsCount || starTotal > WorldManager.GetStageStars()[stageNumber - 1])
                 {
                     SaveStarData(stageNumber, starTotal);
-                    // This reads the list after it has been saved. For stages that already had
-                    // stars, it returns the value just written.
-                    prevStarTotal = GetPrevStarTotal(stageNumber, stageStarsCount);
                     RankingManager.SetScoreNewVersion();
 
                     levelUpManager.LevelUp();

@@ -146,6 +146,7 @@ namespace GameHost
 			manager.resultLabel = Kit.Label("ResultLabel", resultBody, string.Empty, 0, 250);
 			manager.stageLabel = Kit.Label("StageLabel", resultBody, string.Empty, 0, 300);
 			manager.starManager = Stars("StarManager", resultBody, manager, "EndLevelUpAnime");
+			manager.clearCallMethodList.Add(Kit.Call(resultBody, manager, "StartLevelUpAnime"));
 			manager.levelMeter = Kit.Add<LevelMeter>("LevelMeter", resultBody, 0, 50, false);
 			manager.levelMeter.callMethod = Kit.Add<CallMethod>("CallMethod", manager.levelMeter.transform);
 			Kit.Fill(manager.levelMeter);
