@@ -86,6 +86,47 @@ public abstract class GameTest : IDisposable
 			.Select(o => o.GetComponent<T>()).First(c => c != null);
 	}
 
+	protected static Ball MainBall
+	{
+		get { return Find<Ball>("Ball"); }
+	}
+
+	/// <summary>A tap at the middle of the screen: the ball is launched.</summary>
+	protected static void Launch()
+	{
+		Engine.Touch(240, 100);
+		Frames(1);
+		Engine.Release();
+		Frames(1);
+	}
+
+	/// <summary>Plays as a player would: the finger keeps the paddle under the ball, a little to the
+	/// side, so that the ball goes towards a block still standing.</summary>
+	protected static void PlayUntil(System.Func<bool> done, int maxFrames)
+	{
+		for (int i = 0; i < maxFrames && !done(); i++)
+		{
+			Block target = UnityEngine.Object.FindObjectsOfType<Block>().FirstOrDefault(b => b.sprite.enabled && b.name != "BlockBase");
+			float ballX = MainBall.transform.localPosition.x;
+			float aim = target == null ? 0 : Mathf.Clamp((target.transform.localPosition.x - ballX) * 0.3f, -30, 30);
+			Engine.Touch(ballX - aim + 240, 100);
+			Frames(1);
+		}
+		Engine.Release();
+	}
+
+	/// <summary>Keeps the paddle away from the ball until it is lost.</summary>
+	protected static void LoseBall()
+	{
+		for (int i = 0; i < 600 && NewStageModeManager.gameMode == NewStageModeManager.GameMode.Game; i++)
+		{
+			Engine.Touch(MainBall.transform.localPosition.x > 0 ? 20 : 460, 100);
+			Frames(1);
+		}
+		Engine.Release();
+		Frames(1);
+	}
+
 	protected static SaveData.Data Data
 	{
 		get { return SaveData.instance.data; }

@@ -14,47 +14,6 @@ public class PlayTests : GameTest
 		get { return Find<NewStageModeManager>("NewStageModeManager"); }
 	}
 
-	static Ball MainBall
-	{
-		get { return Find<Ball>("Ball"); }
-	}
-
-	/// <summary>A tap at the middle of the screen: the ball is launched.</summary>
-	static void Launch()
-	{
-		Engine.Touch(240, 100);
-		Frames(1);
-		Engine.Release();
-		Frames(1);
-	}
-
-	/// <summary>Plays as a player would: the finger keeps the paddle under the ball, a little to the
-	/// side, so that the ball goes towards a block still standing.</summary>
-	static void PlayUntil(System.Func<bool> done, int maxFrames)
-	{
-		for (int i = 0; i < maxFrames && !done(); i++)
-		{
-			Block target = Object.FindObjectsOfType<Block>().FirstOrDefault(b => b.sprite.enabled && b.name != "BlockBase");
-			float ballX = MainBall.transform.localPosition.x;
-			float aim = target == null ? 0 : Mathf.Clamp((target.transform.localPosition.x - ballX) * 0.3f, -30, 30);
-			Engine.Touch(ballX - aim + 240, 100);
-			Frames(1);
-		}
-		Engine.Release();
-	}
-
-	/// <summary>Keeps the paddle away from the ball until it is lost.</summary>
-	static void LoseBall()
-	{
-		for (int i = 0; i < 600 && NewStageModeManager.gameMode == NewStageModeManager.GameMode.Game; i++)
-		{
-			Engine.Touch(MainBall.transform.localPosition.x > 0 ? 20 : 460, 100);
-			Frames(1);
-		}
-		Engine.Release();
-		Frames(1);
-	}
-
 	[Fact]
 	public void TheFirstStageIsPlayedFromTheStageSelectToItsClear()
 	{
@@ -76,6 +35,7 @@ public class PlayTests : GameTest
 		Assert.Equal(5, Data.chancePoint);
 		Assert.Equal(new[] { "result_star_1", "result_star_1", "result_star_2" }, Manager.starManager.stars.Select(s => s.spriteName));
 		Assert.Equal(Manager.score.currentValue.ToString(), Manager.score.numberLabel.text);
+		Assert.Equal(2f / 3f, Manager.levelMeter.levelMeter.fillAmount, 3);
 		Assert.True(Find<UISprite>("RetryButton").gameObject.activeInHierarchy);
 
 		// Retry goes on to the next stage's ready window.
