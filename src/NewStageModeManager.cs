@@ -163,7 +163,8 @@ public class NewStageModeManager : MonoBehaviour
 
 		MainManager.instance.AllSpriteTranslationInit ();
 
-        if (!TryFlag)
+        // A difficult stage played while it is free costs no life, as the stage select let it start.
+        if (!TryFlag && !(WorldManager.worldMode == WorldManager.Mode.Difficult && DiamondShop.DifficultStageFree))
         {
             --SaveData.instance.data.chancePoint;
         }

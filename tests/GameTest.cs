@@ -64,6 +64,16 @@ public abstract class GameTest : IDisposable
 		Frames(1);
 	}
 
+	/// <summary>Quits the game and starts it again on the same data, as a second run.</summary>
+	protected static void Restart(string scene = Boot.FirstScene)
+	{
+		Engine.Quit();
+		ResetStatics(typeof(Engine).Assembly);
+		ResetStatics(typeof(Boot).Assembly);
+		Engine.Log = TextWriter.Null;
+		Start(scene);
+	}
+
 	protected static void Frames(int count)
 	{
 		Engine.RunFrames(count);
