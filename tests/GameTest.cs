@@ -27,13 +27,23 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("GAME_TWITTER_APP", null);
 		Environment.SetEnvironmentVariable("GAME_DEVICE_ID", "test-device");
 		Environment.SetEnvironmentVariable("GAME_MAC_ADDRESS", null);
-		ResetStatics(typeof(Engine).Assembly);
-		ResetStatics(typeof(Boot).Assembly);
-		Engine.Log = TextWriter.Null;
+		NewRun();
 		UnityEngine.Random.InitState(1);
 	}
 
-	/// <summary>A new run: the static fields as a fresh process has them.</summary>
+	/// <summary>As a new process: the objects of a run before are gone, the static fields are as
+	/// a fresh process has them.</summary>
+	static void NewRun()
+	{
+		foreach (GameObject go in Engine.AllObjects)
+		{
+			UnityEngine.Object.Destroy(go);
+		}
+		ResetStatics(typeof(Engine).Assembly);
+		ResetStatics(typeof(Boot).Assembly);
+		Engine.Log = TextWriter.Null;
+	}
+
 	static void ResetStatics(Assembly assembly)
 	{
 		foreach (Type type in assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition && !t.Name.Contains('<')))
@@ -68,10 +78,16 @@ public abstract class GameTest : IDisposable
 	protected static void Restart(string scene = Boot.FirstScene)
 	{
 		Engine.Quit();
-		ResetStatics(typeof(Engine).Assembly);
-		ResetStatics(typeof(Boot).Assembly);
-		Engine.Log = TextWriter.Null;
+		NewRun();
 		Start(scene);
+	}
+
+	/// <summary>What the game logs from now on.</summary>
+	protected static StringWriter CaptureLog()
+	{
+		var log = new StringWriter();
+		Engine.Log = log;
+		return log;
 	}
 
 	protected static void Frames(int count)

@@ -226,6 +226,8 @@ namespace Cross.Android
                     coin = 2500;
                     break;
             }
+            SaveData.instance.data.coinNum += coin;
+            SaveData.instance.Save();
         }
         #endregion
 
