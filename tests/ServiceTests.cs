@@ -25,6 +25,7 @@ public class ServiceTests : GameTest
 		var ads = Find<UnityAdsButton>("UnityAdsButton");
 		Data.chancePoint = 3;
 		Click("UnityAdsButton");
+		Frames(1);
 		Click("UnityAdsButton");
 		Frames(200);
 		Assert.Equal(2, Data.unityAdsHeartNum);
@@ -49,10 +50,11 @@ public class ServiceTests : GameTest
 		Start("NewStage");
 		var button = Find<UnityAdsButtonItem>("UnityAdsButtonItem");
 		Send("UnityAdsButtonItem", "Show");
+		Frames(1);
 		Assert.Equal(Color.gray, ((UISprite)Kit.Field(button, "buttonSprite")).color);
 		Assert.True(BlockManager.itemUpFlag);
 		Assert.Single(Reports("107"));
-		Frames(1);
+		Assert.False(((MessageWindow)Kit.Field(button, "loadWindow")).gameObject.activeSelf);
 		Assert.True(((GameObject)Kit.Field(button, "buttonObject")).activeSelf);
 		Assert.True(((UISprite)Kit.Field(button, "checkSprite")).gameObject.activeSelf);
 

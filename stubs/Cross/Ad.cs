@@ -1,6 +1,7 @@
 // Stand-in for the maker's ad plugins: the interstitial (Cross.Android.Ad.AdController) and the
 // banner (BannerController), where no ad is ever shown, and the rewarded video managers
-// (AdmobVideoMediationManager, UnityAdsManager), where the video counts as watched at once.
+// (AdmobVideoMediationManager, UnityAdsManager), where the video counts as watched on the next
+// frame.
 using System;
 using UnityEngine;
 
@@ -54,12 +55,25 @@ public class AdmobVideoMediationManager
 		this.action = action;
 	}
 
+	/// <summary>Plays the video: it has been watched by the next frame, which runs the reward.</summary>
 	public void Show()
 	{
-		Debug.Log("[ad] rewarded video watched");
-		if (action != null)
+		Debug.Log("[ad] rewarded video playing");
+		new GameObject("RewardedVideo").AddComponent<RewardedVideo>().reward = action;
+	}
+
+	class RewardedVideo : MonoBehaviour
+	{
+		public Action reward;
+
+		void Update()
 		{
-			action();
+			Debug.Log("[ad] rewarded video watched");
+			Destroy(gameObject);
+			if (reward != null)
+			{
+				reward();
+			}
 		}
 	}
 }
