@@ -106,14 +106,6 @@ public class SaveData : MonoBehaviour
 		}
 	}
 
-	void OnApplicationPause(bool pause)
-	{
-		if (pause)
-		{
-			Save();
-		}
-	}
-
 	void OnApplicationQuit()
 	{
 		Save();

@@ -30,7 +30,6 @@ public class UIWidget : MonoBehaviour
 	public Color color = Color.white;
 	public int width = 100;
 	public int height = 100;
-	public int depth;
 
 	public float alpha { get { return color.a; } set { color.a = value; } }
 
@@ -54,7 +53,6 @@ public class UISprite : UIWidget
 public class UIPanel : MonoBehaviour
 {
 	public int depth;
-	public float alpha = 1f;
 }
 
 /// <summary>A button that sends a message to a target when tapped.</summary>
@@ -103,8 +101,6 @@ public abstract class UITweener : MonoBehaviour
 	public float duration = 1f;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 	float factor;
-
-	public float tweenFactor { get { return factor; } }
 
 	public void PlayForward()
 	{

@@ -47,7 +47,6 @@ namespace UnityEngine
 			int index = component.gameObject.components.IndexOf(component);
 			return clone.components[index];
 		}
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
 		public static void Destroy(Object obj)
 		{
@@ -56,7 +55,6 @@ namespace UnityEngine
 			else if (obj is Transform t) { t.gameObject.DestroyTree(); }
 			else if (obj is Component c) { c.gameObject.RemoveComponent(c); }
 		}
-		public static void DestroyImmediate(Object obj) { Destroy(obj); }
 
 		public static void DontDestroyOnLoad(Object obj)
 		{
@@ -93,7 +91,6 @@ namespace UnityEngine
 		bool active = true;
 		readonly Transform ownTransform;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -146,7 +143,6 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
 		/// <summary>Calls the named method, private included, on every script of this object.</summary>
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -241,13 +237,11 @@ namespace UnityEngine
 				Engine.Call(this, value ? "OnEnable" : "OnDisable");
 			}
 		}
-		public bool isActiveAndEnabled { get { return isEnabled && owner.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool started;
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	/// <summary>Deep copy of a GameObject tree as Unity's Instantiate does it: serialized fields are

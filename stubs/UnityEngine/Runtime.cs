@@ -91,16 +91,8 @@ namespace UnityEngine
 			JsonElement e;
 			return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
 		}
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			JsonElement e;
-			return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
-		}
 		public static void SetInt(string key, int value) { Values[key] = JsonSerializer.SerializeToElement(value); }
-		public static void SetFloat(string key, float value) { Values[key] = JsonSerializer.SerializeToElement(value); }
 		public static void SetString(string key, string value) { Values[key] = JsonSerializer.SerializeToElement(value); }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
 		public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Values)); }
 	}
 
@@ -108,7 +100,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public TouchPhase phase;
@@ -130,8 +121,6 @@ namespace UnityEngine
 			return new Touch { position = position, phase = phase, deltaPosition = new Vector2(position.x - lastPosition.x, position.y - lastPosition.y) };
 		}
 
-		public static bool GetMouseButton(int button) { return button == 0 && touching && phase != TouchPhase.Ended; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && touching && phase == TouchPhase.Began; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && touching && phase == TouchPhase.Ended; }
 
 		internal static void Press(Vector2 point)

@@ -73,11 +73,5 @@ namespace UnityEngine
 			get { return Quaternion.Euler(localEulerAngles); }
 			set { localEulerAngles = value.eulerAngles; }
 		}
-
-		public Quaternion rotation
-		{
-			get { return Quaternion.Euler(eulerAngles); }
-			set { eulerAngles = value.eulerAngles; }
-		}
 	}
 }
