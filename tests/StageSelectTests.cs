@@ -32,14 +32,20 @@ public class StageSelectTests : GameTest
 		Data.stageStars = stars.ToList();
 	}
 
+	/// <summary>The map moves to the stage and its icon is tapped: its ready window opens.</summary>
+	static void OpenStage(int stage)
+	{
+		Send("StageSelectManager", "SetCameraTargetIcon", stage.ToString());
+		Click("StageIcon");
+		Frames(1);
+	}
+
 	[Fact]
 	public void TheReadyWindowShowsAStageAndPlayStartsIt()
 	{
 		Start();
 		Cleared(3, 1);
-		Send("StageSelectManager", "SetCameraTargetIcon", "2");
-		Click("StageIcon");
-		Frames(1);
+		OpenStage(2);
 		Assert.True(ReadyOpen);
 		Assert.Equal("STAGE:2", Find<UILabel>("StageNumLabel").text);
 		Assert.Equal(new[] { "result_star_1", "result_star_2", "result_star_2" }, Enumerable.Range(1, 3).Select(i => Find<UISprite>("Star" + i).spriteName));
@@ -128,9 +134,7 @@ public class StageSelectTests : GameTest
 	{
 		Start();
 		Cleared(2, 2, 2);
-		Send("StageSelectManager", "SetCameraTargetIcon", "4");
-		Click("StageIcon");
-		Frames(1);
+		OpenStage(4);
 		Assert.True(Manager.playLock.activeSelf);
 		Assert.Equal("PlayButton does not take taps now", Commands.Click("PlayButton"));
 		Click("BuyLockStageButton");
@@ -156,9 +160,7 @@ public class StageSelectTests : GameTest
 	{
 		Start();
 		Cleared(2, 2, 1);
-		Send("StageSelectManager", "SetCameraTargetIcon", "4");
-		Click("StageIcon");
-		Frames(1);
+		OpenStage(4);
 		var manager = Manager;
 		var text = manager.playLockTextWindow;
 

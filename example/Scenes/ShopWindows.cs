@@ -20,35 +20,32 @@ namespace GameHost
 		/// <summary>The diamond shop: a purchase button for each diamond pack.</summary>
 		public static MessageWindow DiamondShop(Transform root)
 		{
-			var shop = Kit.Window("DiamondShopWindow", root);
-			for (int i = 0; i < 6; i++)
-			{
-				Billing(shop.window.transform, BillingProductId.diamond1 + i, 0, 200 - i * 70);
-			}
-			Kit.Button("CloseButton", shop.window.transform, shop, "Close", 0, -250);
-			return shop;
+			return StoreWindow("DiamondShopWindow", root, 200, BillingProductId.diamond1, BillingProductId.diamond2, BillingProductId.diamond3,
+				BillingProductId.diamond4, BillingProductId.diamond5, BillingProductId.diamond6);
 		}
 
 		/// <summary>The coin shop: a purchase button for each coin pack.</summary>
 		public static MessageWindow CoinShop(Transform root)
 		{
-			var shop = Kit.Window("CoinShopWindow", root);
-			for (int i = 0; i < 4; i++)
-			{
-				Billing(shop.window.transform, BillingProductId.poker_point1 + i, 0, 150 - i * 70);
-			}
-			Kit.Button("CloseButton", shop.window.transform, shop, "Close", 0, -250);
-			return shop;
+			return StoreWindow("CoinShopWindow", root, 150, BillingProductId.poker_point1, BillingProductId.poker_point2,
+				BillingProductId.poker_point3, BillingProductId.poker_point4);
 		}
 
 		/// <summary>The shop: lives, the item pack, tickets and a cat.</summary>
 		public static MessageWindow Shop(Transform root)
 		{
-			var shop = Kit.Window("ShopWindow", root);
-			BillingProductId[] products = { BillingProductId.lifepoint, BillingProductId.itempack, BillingProductId.continueticket, BillingProductId.eventcontinueticket, BillingProductId.cat22 };
+			return StoreWindow("ShopWindow", root, 150, BillingProductId.lifepoint, BillingProductId.itempack,
+				BillingProductId.continueticket, BillingProductId.eventcontinueticket, BillingProductId.cat22);
+		}
+
+		/// <summary>A window with a purchase button for each product, from top down, and a close
+		/// button.</summary>
+		static MessageWindow StoreWindow(string name, Transform root, float top, params BillingProductId[] products)
+		{
+			var shop = Kit.Window(name, root);
 			for (int i = 0; i < products.Length; i++)
 			{
-				Billing(shop.window.transform, products[i], 0, 150 - i * 70);
+				Billing(shop.window.transform, products[i], 0, top - i * 70);
 			}
 			Kit.Button("CloseButton", shop.window.transform, shop, "Close", 0, -250);
 			return shop;

@@ -45,8 +45,9 @@ namespace GameHost
 			manager.prevWorldButton = Kit.Button("PrevWorldButton", root, manager, "SetPrevWorld", -200, 0);
 			manager.animeFilter = Kit.Obj("AnimeFilter", root, 0, 0, false);
 			UserStage(root, manager);
-			Kit.Add<CreateButton>("CreateButton", root, -150, -300).gameObject.AddComponent<BoxCollider>();
-			Kit.Fill(GameObject.Find("CreateButton").GetComponent<CreateButton>());
+			var createButton = Kit.Add<CreateButton>("CreateButton", root, -150, -300);
+			createButton.gameObject.AddComponent<BoxCollider>();
+			Kit.Fill(createButton);
 
 			ReadyWindow(root, manager, buyWindow);
 			PlayLockWindow(root, manager);

@@ -17,7 +17,7 @@ namespace UnityEngine
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static readonly List<Component> pendingAwake = new List<Component>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		static readonly Dictionary<string, MethodInfo[]> methodCache = new Dictionary<string, MethodInfo[]>();
+		static readonly Dictionary<(Type, string), MethodInfo[]> methodCache = new Dictionary<(Type, string), MethodInfo[]>();
 		static int buildDepth;
 		static bool inFrame;
 		static string pendingScene;
@@ -174,7 +174,7 @@ namespace UnityEngine
 		/// <summary>The method a message reaches: one taking the value, else one taking nothing.</summary>
 		internal static MethodInfo FindMessage(Type type, string methodName, object value)
 		{
-			string key = type.FullName + ":" + methodName;
+			var key = (type, methodName);
 			MethodInfo[] candidates;
 			if (!methodCache.TryGetValue(key, out candidates))
 			{
