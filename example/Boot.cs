@@ -44,7 +44,13 @@ namespace GameHost
 			Kit.Add<SaveData>("SaveData", main.transform);
 			Kit.Add<SaveData2>("SaveData2", main.transform);
 			Kit.Add<SceneManager2>("SceneManager2", main.transform);
-			Kit.Fill(Kit.Add<Loading>("Loading", main.transform));
+			Loading loading = Kit.Fill(Kit.Add<Loading>("Loading", main.transform));
+			// The overlay's parts stand under its root, so that they are hidden with it.
+			Transform overlay = ((GameObject)Kit.Field(loading, "root")).transform;
+			foreach (string part in new[] { "panel", "tweener", "loadingSprite", "backgroundSprite" })
+			{
+				((Component)Kit.Field(loading, part)).transform.SetParent(overlay, false);
+			}
 			Loading.Off();
 			Kit.Add<Cross.GooglePlayGamesInitialize>("GooglePlayGamesInitialize", main.transform);
 		}

@@ -10,7 +10,8 @@ namespace GameHost
 	/// </summary>
 	public static class Commands
 	{
-		/// <summary>A tap on an active object: it gets OnClick, unless its collider is off.</summary>
+		/// <summary>A tap on an active object: it gets OnClick when it has an enabled collider, as
+		/// NGUI delivers taps.</summary>
 		public static string Click(string name)
 		{
 			GameObject go = GameObject.Find(name);
@@ -19,7 +20,7 @@ namespace GameHost
 				return "no active object " + name;
 			}
 			BoxCollider collider = go.GetComponent<BoxCollider>();
-			if (collider != null && !collider.enabled)
+			if (collider == null || !collider.enabled)
 			{
 				return name + " does not take taps now";
 			}

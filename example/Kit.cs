@@ -47,23 +47,20 @@ namespace GameHost
 			return sprite;
 		}
 
-		/// <summary>A button: a sprite with a collider that sends method to target when tapped.</summary>
-		public static GameObject Button(string name, Transform parent, Component target, string method, float x = 0, float y = 0)
+		/// <summary>A button: a sprite with a collider that sends method, with the argument if
+		/// any, to target when tapped.</summary>
+		public static GameObject Button(string name, Transform parent, MonoBehaviour target, string method, float x = 0, float y = 0, string argument = null)
 		{
 			var sprite = Sprite(name, parent, "bt_" + name.ToLower(), x, y, 120, 60);
 			sprite.gameObject.AddComponent<BoxCollider>();
-			var message = sprite.gameObject.AddComponent<UIButtonMessage>();
-			message.target = target.gameObject;
-			message.functionName = method;
-			return sprite.gameObject;
+			sprite.gameObject.AddComponent<UIButton>();
+			return Also(sprite.gameObject, target, method, argument);
 		}
 
-		/// <summary>The button also sends method to target.</summary>
-		public static GameObject Also(GameObject button, Component target, string method)
+		/// <summary>The button also sends method, with the argument if any, to target.</summary>
+		public static GameObject Also(GameObject button, MonoBehaviour target, string method, string argument = null)
 		{
-			var message = button.AddComponent<UIButtonMessage>();
-			message.target = target.gameObject;
-			message.functionName = method;
+			button.GetComponent<UIButton>().onClick.Add(new EventDelegate(target, method, argument));
 			return button;
 		}
 

@@ -11,7 +11,7 @@ namespace GameHost
 	public static class Program
 	{
 		const string Help = "commands: frames N | click NAME | send NAME METHOD [ARG] | touch X Y | release | "
-			+ "answer positive|neutral|negative | type NAME TEXT | show [NAME] | quit";
+			+ "answer positive|negative | type NAME TEXT | show [NAME] | quit";
 
 		public static int Main(string[] args)
 		{

@@ -17,7 +17,8 @@ public class PokerTests : GameTest
 	public void AHandIsDealtDrawnJudgedAndPaid()
 	{
 		Start();
-		Send("StageSelectManager", "PlayBattle", "2");
+		Click("PokerButton");
+		Click("BetButton2");
 		Frames(1);
 		Assert.Equal("VideoPoker", Application.loadedLevelName);
 		Assert.Equal(90, Data.coinNum);

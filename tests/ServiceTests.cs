@@ -49,8 +49,13 @@ public class ServiceTests : GameTest
 	{
 		Start("NewStage");
 		var button = Find<UnityAdsButtonItem>("UnityAdsButtonItem");
-		Send("UnityAdsButtonItem", "Show");
+		Send("NewStageModeManager", "ModeResult");
+		Frames(60);
+		// The button is offered on about one result in three.
+		UnityAdsButtonItem.ButtonFlag = true;
 		Frames(1);
+		Click("ItemUpButton");
+		Frames(2);
 		Assert.Equal(Color.gray, ((UISprite)Kit.Field(button, "buttonSprite")).color);
 		Assert.True(BlockManager.itemUpFlag);
 		Assert.Single(Reports("107"));
@@ -111,6 +116,8 @@ public class ServiceTests : GameTest
 		foreach (BillingProductId product in Enum.GetValues(typeof(BillingProductId)))
 		{
 			Send("Billing_" + product, "OnClick");
+			// A message with no value reaches no method that needs the store's answer.
+			Send("Billing_" + product, "Success");
 		}
 		Assert.Equal(before, LitJson.JsonMapper.ToJson(Data));
 

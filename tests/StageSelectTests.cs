@@ -54,7 +54,7 @@ public class StageSelectTests : GameTest
 		Assert.True(Manager.jokerDeck.lockSprite.gameObject.activeSelf);
 
 		Data.diamondPoint = 5;
-		Send("StageSelectManager", "UseItem", "Big");
+		Click("BigItem");
 		Frames(10);
 		Assert.True(Manager.timerItem.checkSprite.gameObject.activeSelf);
 		Assert.Equal("2", Header.diamondNumDummy.text);
@@ -207,6 +207,9 @@ public class StageSelectTests : GameTest
 		Assert.Equal("2", Find<UILabel>("StageStarNum").text);
 		Assert.False(Manager.nextWorldButton.activeSelf);
 		Click("PrevWorldButton");
+		Frames(2);
+		// During the turn the page buttons take no tap.
+		Assert.Equal("PrevWorldButton does not take taps now", Commands.Click("PrevWorldButton"));
 		Frames(40);
 		Assert.Equal(0, WorldManager.GetWorldNumber());
 		Assert.Equal("1", Find<StageIcon>("StageIcon").numLabel.text);
@@ -265,8 +268,9 @@ public class StageSelectTests : GameTest
 		Assert.True(manager.likeWindow.window.activeSelf);
 		int stars = SaveData.instance.oRMAccess.LoadStageCreate(1).Stage_Data;
 		Assert.True(stars > 0);
-		Send("NewStageModeManager", "LikePosting", "Yes");
+		Click("YesButton");
 		Assert.Equal(1, GameServer.LatestPostedStage.Likes);
+		Assert.False(manager.likeWindow.window.activeSelf);
 
 		Click("BackButton");
 		Frames(2);
@@ -352,7 +356,7 @@ public class StageSelectTests : GameTest
 		Assert.False(help.nextPaperButton.gameObject.activeSelf);
 		Assert.True(help.endObject.activeSelf);
 
-		Send("Help", "ChangeHelp", "1");
+		Click("Tab1");
 		Assert.Equal("1/3", help.pageIndexLabel.text);
 		Assert.Equal("help_item_en_1", help.resourcesBytesLoader.page.spriteName);
 		Assert.Equal(Color.white, help.helpStatusList[1].tabLabelList[0].color);

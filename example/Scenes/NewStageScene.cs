@@ -118,9 +118,9 @@ namespace GameHost
 			BuyDiamondWindow buyWindow = ShopWindows.BuyWindow(root, diamondShopWindow);
 			manager.lifeBuyButton = ShopWindows.BuyButton("LifeBuyButton", root, BuyDiamondWindow.Category.LifeUp, 5, buyWindow);
 			manager.itemObj = Kit.Obj("ItemTray", root, 0, -200);
-			manager.lazerItem = ShopWindows.Item("LazerItem", manager.itemObj.transform, BuyDiamondWindow.Category.Lazer, buyWindow, -120);
-			manager.barrierItem = ShopWindows.Item("BarrierItem", manager.itemObj.transform, BuyDiamondWindow.Category.Barrier, buyWindow, 0);
-			manager.bigItem = ShopWindows.Item("BigItem", manager.itemObj.transform, BuyDiamondWindow.Category.Big, buyWindow, 120);
+			manager.lazerItem = ShopWindows.Item("LazerItem", manager.itemObj.transform, BuyDiamondWindow.Category.Lazer, buyWindow, manager, -120);
+			manager.barrierItem = ShopWindows.Item("BarrierItem", manager.itemObj.transform, BuyDiamondWindow.Category.Barrier, buyWindow, manager, 0);
+			manager.bigItem = ShopWindows.Item("BigItem", manager.itemObj.transform, BuyDiamondWindow.Category.Big, buyWindow, manager, 120);
 			manager.itemHelpLabel = Kit.Label("ItemHelpLabel", manager.itemObj.transform, string.Empty, 0, -60);
 			Kit.Button("ItemOkButton", manager.itemObj.transform, manager, "BuyItem", 60, -120);
 			Kit.Button("ItemCancelButton", manager.itemObj.transform, manager, "CancelItem", -60, -120);
@@ -160,12 +160,15 @@ namespace GameHost
 			};
 			manager.social = Kit.Obj("Social", resultBody, 0, -330);
 			manager.snsButton = Kit.Add<NormalTweetButton>("ShareButton", manager.social.transform);
+			manager.snsButton.gameObject.AddComponent<BoxCollider>();
 			manager.snsButton.socialIconList.Add(Kit.Sprite("Icon", manager.snsButton.transform, "twitter_logo"));
 			manager.adIconRewardTopList = new List<GameObject>() { Kit.Obj("AdIconTop", resultBody, 0, 350, false) };
 			manager.adIconRewardDownList = new List<GameObject>() { Kit.Obj("AdIconDown1", resultBody, -100, -380, false), Kit.Obj("AdIconDown2", resultBody, 100, -380, false) };
 			var adsButton = Kit.Add<UnityAdsButtonItem>("UnityAdsButtonItem", resultBody, 0, -160);
+			GameObject adsButtonObject = Kit.Button("ItemUpButton", adsButton.transform, adsButton, "Show");
+			Kit.Field(adsButton, "buttonObject", adsButtonObject);
+			Kit.Field(adsButton, "buttonSprite", adsButtonObject.GetComponent<UISprite>());
 			Kit.Fill(adsButton);
-			((UISprite)Kit.Field(adsButton, "buttonSprite")).spriteName = "bt_item_up";
 			((UISprite)Kit.Field(adsButton, "checkSprite")).spriteName = "check";
 			Kit.LoadWindow((MessageWindow)Kit.Field(adsButton, "loadWindow"));
 
@@ -177,12 +180,15 @@ namespace GameHost
 			manager.stageLabel2 = Kit.Label("StageLabel", createBody, string.Empty, 0, 300);
 			manager.createStarManager = Stars("StarManager", createBody, manager, null);
 			manager.createResultWindowBackButton = Kit.Add<TouchMessage>("BackButton", createBody, 0, -250);
+			manager.createResultWindowBackButton.gameObject.AddComponent<BoxCollider>();
 			manager.stagedataWindow = Kit.Window("StageDataWindow", root);
 			manager.stagedataWindow.text = "Post this stage?";
 			Kit.Also(Kit.Button("PostingButton", manager.stagedataWindow.window.transform, manager, "PostingStage", 60, -100), manager.stagedataWindow, "Close");
 			Kit.Button("NoButton", manager.stagedataWindow.window.transform, manager.stagedataWindow, "Close", -60, -100);
 			manager.likeWindow = Kit.Window("LikeWindow", root);
 			manager.likeWindow.text = "Like this stage?";
+			Kit.Also(Kit.Button("YesButton", manager.likeWindow.window.transform, manager, "LikePosting", 60, -100, "Yes"), manager.likeWindow, "Close");
+			Kit.Also(Kit.Button("NoButton", manager.likeWindow.window.transform, manager, "LikePosting", -60, -100, "No"), manager.likeWindow, "Close");
 			manager.starGiftWindow = Kit.Window("StarGiftWindow", root);
 			manager.starGiftMessageLabel = manager.starGiftWindow.label;
 			Kit.Button("ChallengeButton", manager.starGiftWindow.window.transform, manager, "ChallengeButton", 0, -100);

@@ -13,6 +13,7 @@ namespace GameHost
 		{
 			var billing = Kit.Add<BillingControllerCustom>("Billing_" + productId, parent, x, y);
 			billing.BillingProductId = productId;
+			billing.gameObject.AddComponent<BoxCollider>();
 			Kit.Sprite("Sprite", billing.transform, "bt_" + productId);
 			return billing;
 		}
@@ -71,13 +72,18 @@ namespace GameHost
 			button.itemType = category;
 			button.itemNum = num;
 			button.buyWindow = buyWindow;
+			button.gameObject.AddComponent<BoxCollider>();
 			return button;
 		}
 
-		/// <summary>An item of a ready window or of the item tray.</summary>
-		public static StageItem Item(string name, Transform parent, BuyDiamondWindow.Category category, BuyDiamondWindow buyWindow, float x)
+		/// <summary>An item of a ready window or of the item tray: a tap sends UseItem with its
+		/// name to the manager.</summary>
+		public static StageItem Item(string name, Transform parent, BuyDiamondWindow.Category category, BuyDiamondWindow buyWindow, MonoBehaviour manager, float x)
 		{
 			var item = Kit.Add<StageItem>(name, parent, x, 0);
+			item.gameObject.AddComponent<BoxCollider>();
+			item.gameObject.AddComponent<UIButton>();
+			Kit.Also(item.gameObject, manager, "UseItem", category.ToString());
 			item.buyButton = BuyButton("BuyButton", item.transform, category, 1, buyWindow);
 			item.itemSprite = Kit.Sprite("ItemSprite", item.transform, "item_" + category.ToString().ToLower());
 			item.checkSprite = Kit.Sprite("Check", item.transform, "check", 30, 30);

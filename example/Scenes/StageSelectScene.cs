@@ -55,6 +55,11 @@ namespace GameHost
 			// Poker, unlocks, the heart that flies when a stage starts.
 			manager.battleWindow = Kit.Window("BattleWindow", root);
 			Kit.Button("PokerButton", root, manager, "OpenBattle", 150, -300);
+			for (int bet = 1; bet <= 4; bet++)
+			{
+				Kit.Button("BetButton" + bet, manager.battleWindow.window.transform, manager, "PlayBattle", 0, 180 - bet * 70, bet.ToString());
+			}
+			Kit.Button("CloseButton", manager.battleWindow.window.transform, manager.battleWindow, "Close", 0, -250);
 			Kit.Field(manager, "readyWindowList", new List<GameObject>() { manager.readyWindow.window, manager.battleWindow.window });
 			manager.unlockManager = Kit.Add<UnlockManager>("UnlockManager", root);
 			manager.unlockManager.createArrow = Kit.Sprite("CreateArrow", root, "arrow", -150, -220).gameObject;
@@ -95,6 +100,11 @@ namespace GameHost
 			header.helpManager = Help("Help", root);
 			header.helpButton = Kit.Button("HelpButton", t, header.helpManager, "OpenHelp", -120, -60);
 			header.catHelpManager = Help("CatHelp", root);
+			header.sceneMoveButton = Kit.Sprite("SceneMoveButton", t, "go_home", -40, -60).gameObject;
+			header.sceneMoveButton.AddComponent<BoxCollider>();
+			header.sceneMoveButtonSprite = header.sceneMoveButton.GetComponent<UISprite>();
+			header.sceneMoveAnalyticsButton = header.sceneMoveButton.AddComponent<Cross.Android.Analytics.AnalyticsButton>();
+			header.SceneMoveButtonMessage = header.sceneMoveButton.AddComponent<TouchMessage>();
 			Kit.Fill(header);
 			((GameObject)Kit.Field(header, "difficultButtonLevelLockSprite")).SetActive(false);
 			return header;
@@ -122,7 +132,7 @@ namespace GameHost
 			{
 				var status = new HelpManager.HelpStatus
 				{
-					tabSpriteList = new List<UISprite>() { Kit.Sprite("Tab" + i, paper, "tab", -100 + i * 200, 330) },
+					tabSpriteList = new List<UISprite>() { Kit.Button("Tab" + i, paper, help, "ChangeHelp", -100 + i * 200, 330, i.ToString()).GetComponent<UISprite>() },
 					tabLabelList = new List<UILabel>() { Kit.Label("TabLabel" + i, paper, string.Empty, -100 + i * 200, 330) },
 					tabTextEn = tabsEn[i],
 					tabTextJp = tabsJp[i],
@@ -148,12 +158,13 @@ namespace GameHost
 			Kit.Field(manager, "readyStars", stars);
 			Kit.Field(manager, "stageNumLabel", Kit.Label("StageNumLabel", body, string.Empty, 0, 300));
 			Kit.Field(manager, "itemSelectLabel", Kit.Label("ItemSelectLabel", body, string.Empty, 0, 100));
-			manager.jokerDeck = ShopWindows.Item("LazerItem", body, BuyDiamondWindow.Category.Lazer, buyWindow, -120);
-			manager.jokerItem = ShopWindows.Item("BarrierItem", body, BuyDiamondWindow.Category.Barrier, buyWindow, 0);
-			manager.timerItem = ShopWindows.Item("BigItem", body, BuyDiamondWindow.Category.Big, buyWindow, 120);
+			manager.jokerDeck = ShopWindows.Item("LazerItem", body, BuyDiamondWindow.Category.Lazer, buyWindow, manager, -120);
+			manager.jokerItem = ShopWindows.Item("BarrierItem", body, BuyDiamondWindow.Category.Barrier, buyWindow, manager, 0);
+			manager.timerItem = ShopWindows.Item("BigItem", body, BuyDiamondWindow.Category.Big, buyWindow, manager, 120);
 			manager.itemHelpLabel = Kit.Label("ItemHelpLabel", body, string.Empty, 0, -60);
 			manager.playButton = Kit.Button("PlayButton", body, manager, "Play", 0, -200);
 			manager.playButtonCollider = manager.playButton.GetComponent<BoxCollider>();
+			manager.playAnalyticsButton = manager.playButton.AddComponent<Cross.Android.Analytics.AnalyticsButton>();
 			manager.playLock = Kit.Obj("PlayLock", body, 0, -200);
 			manager.playLockCollider = manager.playLock.AddComponent<BoxCollider>();
 			manager.playLockSprite = Kit.Sprite("LockSprite", manager.playLock.transform, "lock");

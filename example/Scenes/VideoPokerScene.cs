@@ -33,7 +33,9 @@ namespace GameHost
 				((GameObject)Kit.Field(cards, "card" + i + "Holdobj")).SetActive(false);
 				Kit.Field(cards, "card" + i + "SE", Kit.Add<AudioSource>("Sound", card.transform));
 			}
-			Kit.Add<TouchMessage>("BackButton", root, -180, -370).nextSceneName = "StageSelect000";
+			TouchMessage back = Kit.Add<TouchMessage>("BackButton", root, -180, -370);
+			back.nextSceneName = "StageSelect000";
+			back.gameObject.AddComponent<BoxCollider>();
 		}
 	}
 }

@@ -27,17 +27,13 @@ namespace Cross.Android.Ad
 
 	public class BannerController
 	{
-		public bool IsShown { get; private set; }
-
 		public void Play()
 		{
-			IsShown = true;
 			Debug.Log("[ad] banner shown");
 		}
 
 		public void Close()
 		{
-			IsShown = false;
 			Debug.Log("[ad] banner closed");
 		}
 	}

@@ -1,6 +1,6 @@
 // Stand-in for the maker's Android plugin (Cross.Android.AlertDialog): Android's alert dialog.
 // Show prints the dialog and keeps it open; the start program presses a button with Answer, which
-// closes it and sends "Positive", "Neutral" or "Negative" with the button's text to the target.
+// closes it and sends "Positive" or "Negative" with the button's text to the target.
 using UnityEngine;
 
 namespace Cross.Android
@@ -14,7 +14,6 @@ namespace Cross.Android
 			public string message;
 			/// <summary>Button texts; an empty one is not shown.</summary>
 			public string positiveButton;
-			public string neutralButton;
 			public string negativeButton;
 			/// <summary>The object the answer is sent to.</summary>
 			public GameObject target;
@@ -36,12 +35,11 @@ namespace Cross.Android
 			Debug.Log("[dialog] " + p.message);
 			string buttons = string.Empty;
 			if (!string.IsNullOrEmpty(p.positiveButton)) { buttons += " [Positive: " + p.positiveButton + "]"; }
-			if (!string.IsNullOrEmpty(p.neutralButton)) { buttons += " [Neutral: " + p.neutralButton + "]"; }
 			if (!string.IsNullOrEmpty(p.negativeButton)) { buttons += " [Negative: " + p.negativeButton + "]"; }
 			Debug.Log("[dialog] buttons:" + buttons);
 		}
 
-		/// <summary>Presses "Positive", "Neutral" or "Negative" on the open dialog.</summary>
+		/// <summary>Presses "Positive" or "Negative" on the open dialog.</summary>
 		public static void Answer(string button)
 		{
 			if (open == null)
@@ -53,10 +51,9 @@ namespace Cross.Android
 			switch (button)
 			{
 				case "Positive": text = open.positiveButton; break;
-				case "Neutral": text = open.neutralButton; break;
 				case "Negative": text = open.negativeButton; break;
 				default:
-					Debug.Log("[dialog] no button " + button + " (Positive, Neutral or Negative)");
+					Debug.Log("[dialog] no button " + button + " (Positive or Negative)");
 					return;
 			}
 			if (string.IsNullOrEmpty(text))

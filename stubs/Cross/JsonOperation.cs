@@ -13,9 +13,6 @@ namespace Cross
 			this.text = text;
 		}
 
-		/// <summary>The answer as the server sent it.</summary>
-		public string Text { get { return text; } }
-
 		/// <summary>The answer read as T; null when it is not valid JSON for T.</summary>
 		public T GetJson<T>()
 		{

@@ -1,26 +1,33 @@
 // Stand-in for NGUI, the UI library the screens are built with: widgets that hold what they show
 // (text, sprite name, fill, colour, size), an input field with its change event, a button that
-// sends a message, panels and a scale tween. Nothing is drawn; a tap on an object reaches it as
+// runs its click events, panels and a scale tween. Nothing is drawn; a tap on an object reaches it as
 // OnClick through SendMessage.
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>A method to call on a script, as NGUI's event lists hold them.</summary>
+/// <summary>A method to call on a script, with the value it is passed if any, as NGUI's event
+/// lists hold them.</summary>
 [System.Serializable]
 public class EventDelegate
 {
 	public MonoBehaviour target;
 	public string methodName;
+	public string parameter;
 
 	public EventDelegate() { }
-	public EventDelegate(MonoBehaviour target, string methodName) { this.target = target; this.methodName = methodName; }
+	public EventDelegate(MonoBehaviour target, string methodName, string parameter = null)
+	{
+		this.target = target;
+		this.methodName = methodName;
+		this.parameter = parameter;
+	}
 
 	public static void Execute(List<EventDelegate> list)
 	{
 		if (list == null) { return; }
 		foreach (var d in list.ToArray())
 		{
-			if (d != null && d.target != null) { d.target.gameObject.SendMessage(d.methodName, null, SendMessageOptions.DontRequireReceiver); }
+			if (d != null && d.target != null) { d.target.gameObject.SendMessage(d.methodName, d.parameter, SendMessageOptions.DontRequireReceiver); }
 		}
 	}
 }
@@ -55,15 +62,14 @@ public class UIPanel : MonoBehaviour
 	public int depth;
 }
 
-/// <summary>A button that sends a message to a target when tapped.</summary>
-public class UIButtonMessage : MonoBehaviour
+/// <summary>A button that runs its click events when tapped.</summary>
+public class UIButton : MonoBehaviour
 {
-	public GameObject target;
-	public string functionName;
+	public List<EventDelegate> onClick = new List<EventDelegate>();
 
 	void OnClick()
 	{
-		if (target != null) { target.SendMessage(functionName, null, SendMessageOptions.DontRequireReceiver); }
+		EventDelegate.Execute(onClick);
 	}
 }
 

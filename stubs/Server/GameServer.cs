@@ -13,14 +13,12 @@ public static class GameServer
 {
 	public class Request
 	{
-		public Request(string url, string path, Dictionary<string, string> parameters)
+		public Request(string path, Dictionary<string, string> parameters)
 		{
-			Url = url;
 			Path = path;
 			Parameters = parameters;
 		}
 
-		public string Url { get; private set; }
 		/// <summary>The last segment of the URL, e.g. insertUserAction.</summary>
 		public string Path { get; private set; }
 		public Dictionary<string, string> Parameters { get; private set; }
@@ -64,7 +62,7 @@ public static class GameServer
 		var copy = parameters == null ? new Dictionary<string, string>() : new Dictionary<string, string>(parameters);
 		string path = PathOf(url);
 		Debug.Log("[server] " + path + string.Concat(copy.Select(p => " " + p.Key + "=" + OneLine(p.Value))));
-		Requests.Add(new Request(url, path, copy));
+		Requests.Add(new Request(path, copy));
 
 		switch (path)
 		{

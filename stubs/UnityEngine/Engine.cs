@@ -192,9 +192,7 @@ namespace UnityEngine
 				var withValue = candidates.FirstOrDefault(m => m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsInstanceOfType(value));
 				if (withValue != null) { return withValue; }
 			}
-			var plain = candidates.FirstOrDefault(m => m.GetParameters().Length == 0);
-			if (plain != null || value != null) { return plain; }
-			return candidates.FirstOrDefault(m => !m.GetParameters()[0].ParameterType.IsValueType);
+			return candidates.FirstOrDefault(m => m.GetParameters().Length == 0);
 		}
 	}
 }

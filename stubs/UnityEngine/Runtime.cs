@@ -101,7 +101,6 @@ namespace UnityEngine
 	public struct Touch
 	{
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
 
@@ -110,15 +109,14 @@ namespace UnityEngine
 	public static class Input
 	{
 		static bool pressPending, releasePending, touching;
-		static Vector2 target, position, lastPosition;
+		static Vector2 target, position;
 		static TouchPhase phase;
 
 		public static int touchCount { get { return touching ? 1 : 0; } }
-		public static Vector3 mousePosition { get { return position; } }
 
 		public static Touch GetTouch(int index)
 		{
-			return new Touch { position = position, phase = phase, deltaPosition = new Vector2(position.x - lastPosition.x, position.y - lastPosition.y) };
+			return new Touch { position = position, phase = phase };
 		}
 
 		public static bool GetMouseButtonUp(int button) { return button == 0 && touching && phase == TouchPhase.Ended; }
@@ -133,13 +131,12 @@ namespace UnityEngine
 
 		internal static void BeginFrame()
 		{
-			lastPosition = position;
 			if (pressPending)
 			{
 				pressPending = false;
 				touching = true;
 				phase = TouchPhase.Began;
-				position = lastPosition = target;
+				position = target;
 			}
 			else if (touching && releasePending)
 			{
@@ -189,7 +186,6 @@ namespace UnityEngine
 		float playStarted = -1f;
 
 		public void Play() { playStarted = Time.time; }
-		public void Stop() { playStarted = -1f; }
 		public void Clear() { }
 		public bool isPlaying { get { return playStarted >= 0f && time < startLifetime; } }
 		public float time { get { return playStarted < 0f ? 0f : Time.time - playStarted; } }
@@ -197,9 +193,8 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	public class BoxCollider : Behaviour { }

@@ -9,12 +9,7 @@ public class iTween : MonoBehaviour
 {
 	public enum EaseType
 	{
-		easeInQuad, easeOutQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic,
-		easeInQuart, easeOutQuart, easeInOutQuart, easeInQuint, easeOutQuint, easeInOutQuint,
-		easeInSine, easeOutSine, easeInOutSine, easeInExpo, easeOutExpo, easeInOutExpo,
-		easeInCirc, easeOutCirc, easeInOutCirc, linear, spring, easeInBounce, easeOutBounce,
-		easeInOutBounce, easeInBack, easeOutBack, easeInOutBack, easeInElastic, easeOutElastic,
-		easeInOutElastic, punch
+		easeInBounce
 	}
 
 	enum Kind { Move, Rotate, Scale }
@@ -64,8 +59,7 @@ public class iTween : MonoBehaviour
 			if (delay > 0f) { return; }
 			running = true;
 			from = Current;
-			string whole = kind == Kind.Move ? "position" : kind == Kind.Rotate ? "rotation" : "scale";
-			to = args[whole] is Vector3 v ? v : new Vector3(Number(args, "x", from.x), Number(args, "y", from.y), Number(args, "z", from.z));
+			to = kind == Kind.Scale && args["scale"] is Vector3 v ? v : new Vector3(Number(args, "x", from.x), Number(args, "y", from.y), Number(args, "z", from.z));
 			Send("onstart");
 		}
 		elapsed += Time.deltaTime;
@@ -103,6 +97,6 @@ public class iTween : MonoBehaviour
 	{
 		if (!(args[key] is string method)) { return; }
 		var target = args[key + "target"] as GameObject ?? self;
-		target.SendMessage(method, args[key + "params"], SendMessageOptions.DontRequireReceiver);
+		target.SendMessage(method, null, SendMessageOptions.DontRequireReceiver);
 	}
 }
