@@ -42,26 +42,22 @@ public class BuyDiamondButton : MonoBehaviour
 		}
 	}
 
-	public static string GetDescriptionText(BuyDiamondWindow.Category itemType)
+	/// <summary>What the item does, on one line.</summary>
+	public static string GetDescriptionTextNonNewLine(BuyDiamondWindow.Category itemType)
 	{
 		bool japanese = MainManager.Japanese();
 		switch (itemType)
 		{
 			case BuyDiamondWindow.Category.LifeUp:
-				return japanese ? "ライフを\n5つ回復" : "Recover\n5 lives";
+				return japanese ? "ライフを5つ回復" : "Recover 5 lives";
 			case BuyDiamondWindow.Category.Lazer:
-				return japanese ? "パドルから\nレーザーが出る" : "The paddle\nfires lasers";
+				return japanese ? "パドルからレーザーが出る" : "The paddle fires lasers";
 			case BuyDiamondWindow.Category.Barrier:
-				return japanese ? "ボールを1回\n跳ね返すバリア" : "A barrier bounces\nthe ball once";
+				return japanese ? "ボールを1回跳ね返すバリア" : "A barrier bounces the ball once";
 			case BuyDiamondWindow.Category.Big:
-				return japanese ? "パドルが\n大きくなる" : "A bigger\npaddle";
+				return japanese ? "パドルが大きくなる" : "A bigger paddle";
 			default:
 				return string.Empty;
 		}
-	}
-
-	public static string GetDescriptionTextNonNewLine(BuyDiamondWindow.Category itemType)
-	{
-		return GetDescriptionText(itemType).Replace("\n", string.Empty);
 	}
 }

@@ -626,8 +626,7 @@ public class CreateStageModeManager : MonoBehaviour
     /// </summary>
     void End()
     {
-        // objBlock is not reset here, so it keeps any total left from an earlier export and lowers
-        // the score values.
+        objBlock = 0;
         string stageBlocks = string.Empty;
         for (int i = 0; i < blockManager.numY; i++)
         {

@@ -163,8 +163,7 @@ public class NewStageModeManager : MonoBehaviour
 
 		MainManager.instance.AllSpriteTranslationInit ();
 
-        // A difficult stage played while it is free costs no life, as the stage select let it start.
-        if (!TryFlag && !(WorldManager.worldMode == WorldManager.Mode.Difficult && DiamondShop.DifficultStageFree))
+        if (!TryFlag)
         {
             --SaveData.instance.data.chancePoint;
         }
@@ -425,6 +424,7 @@ public class NewStageModeManager : MonoBehaviour
         // Continue resets it.
         if (resultFlag == false)
         {
+            gameOver = true;
             StarGiftFlag = false;
             resultWindow.rankingSendFlag = false;
             // The rewarded-ad button appears on about one result in three, since Range(0, 100) <

@@ -239,8 +239,7 @@ public class UnityAdsButton : MonoBehaviour
 
 				if(restNum > 0)
 				{
-					// The English text has no space after the number, e.g. "3more videos.".
-					this.restNumLabel.text = MainManager.Japanese() == false ? "" + restNum + "more videos." : "あと"+ restNum +"回でエナジー1つゲット！";
+					this.restNumLabel.text = MainManager.Japanese() == false ? "" + restNum + " more videos." : "あと"+ restNum +"回でエナジー1つゲット！";
 				}
 				else
 				{

@@ -52,17 +52,24 @@ public class VideoPokerManager : MonoBehaviour
 	void Update()
 	{
 		coinLabel.text = SaveData.instance.data.coinNum.ToString();
-		// The next button shows again once the last card of the deal has landed.
-		if (gameMode == GameMode.Deal && cardManager.nextButton.transform.parent.gameObject.activeSelf)
+		// The next button shows once the last card of a deal or a draw has landed, and hides while
+		// cards fly, when taps on the cards are ignored.
+		if (gameMode != GameMode.Result)
 		{
-			gameMode = GameMode.Redy;
+			gameMode = NextButtonShown ? GameMode.Redy : GameMode.Deal;
 		}
 	}
 
-	/// <summary>Ranks the hand, pays it, counts the play and shows the result.</summary>
+	bool NextButtonShown
+	{
+		get { return cardManager.nextButton.transform.parent.gameObject.activeSelf; }
+	}
+
+	/// <summary>Ranks the hand, pays it, counts the play and shows the result: once, on the cards
+	/// that have landed (a tap while the drawn cards fly, before a frame has passed, is not).</summary>
 	public void Judge()
 	{
-		if (gameMode != GameMode.Redy)
+		if (gameMode == GameMode.Result || (gameMode == GameMode.Redy && !NextButtonShown))
 		{
 			return;
 		}

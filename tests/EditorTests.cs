@@ -210,13 +210,19 @@ public class EditorTests : GameTest
 	{
 		Start("CreateStage");
 		Frames(1);
+		Place("PaletteLife1", "Block0_0");
 		Place("PaletteHard", "Block3_3");
-		Send("CreateStageModeManager", "End");
+		// After an export the scores still count only the blocks that break.
+		Send("CreateStageModeManager", "ExportStage");
+		Frames(1);
+		Click("CancelButton");
+		Click("EndButton");
 		Frames(2);
 		Assert.Equal("StageSelect000", Application.loadedLevelName);
+		Assert.StartsWith("\"14\",\n\"17\",\n\"120\",\n\"150\",\n", CreateStageModeManager.createStageData);
 		Click("CreateButton");
 		Frames(2);
 		Assert.Equal(CreateBlock.Mode.Hard, Find<CreateBlock>("Block3_3").blockmode);
-		Assert.Equal(1, CreateBlock.blockNum);
+		Assert.Equal(2, CreateBlock.blockNum);
 	}
 }

@@ -177,6 +177,10 @@ public class PlayTests : GameTest
 		Assert.True(manager.resultWindow.window.gameObject.activeSelf);
 		Assert.Empty(Data.stageStars);
 		Assert.Equal(4, Data.chancePoint);
+		// No share offer for a stage that was not cleared.
+		Frames(300);
+		Assert.True(Find<UISprite>("RetryButton").gameObject.activeInHierarchy);
+		Assert.False(manager.social.activeSelf);
 	}
 
 	[Fact]

@@ -34,6 +34,10 @@ public class PokerTests : GameTest
 		Assert.True(Card(1).transform.Find("Hold").gameObject.activeSelf);
 		Assert.False(Card(3).transform.Find("Hold").gameObject.activeSelf);
 		Click("NextButton");
+		Frames(5);
+		// A tap while the drawn cards fly judges nothing: the hand is judged once they land.
+		Click("Card1");
+		Assert.Empty(poker.handLabel.text);
 		Frames(120);
 
 		Assert.Equal(VideoPokerManager.GameMode.Result, poker.gameMode);

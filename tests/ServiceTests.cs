@@ -30,7 +30,7 @@ public class ServiceTests : GameTest
 		Frames(200);
 		Assert.Equal(2, Data.unityAdsHeartNum);
 		Assert.Equal(3, Data.chancePoint);
-		Assert.Equal("1more videos.", ((UILabel)Kit.Field(ads, "restNumLabel")).text);
+		Assert.Equal("1 more videos.", ((UILabel)Kit.Field(ads, "restNumLabel")).text);
 		Assert.Equal("Watch videos to recover Energy!", ((UILabel)Kit.Field(ads, "infoLabel")).text);
 
 		Click("UnityAdsButton");

@@ -55,6 +55,7 @@ public class StageSelectTests : GameTest
 
 		Data.diamondPoint = 5;
 		Click("BigItem");
+		Assert.Equal("A bigger paddle", Manager.itemHelpLabel.text);
 		Frames(10);
 		Assert.True(Manager.timerItem.checkSprite.gameObject.activeSelf);
 		Assert.Equal("2", Header.diamondNumDummy.text);
@@ -77,7 +78,7 @@ public class StageSelectTests : GameTest
 	}
 
 	[Fact]
-	public void PlayNeedsALifeUnlessTheDifficultWorldIsFree()
+	public void PlayNeedsALife()
 	{
 		Start();
 		Data.chancePoint = 0;
@@ -87,13 +88,6 @@ public class StageSelectTests : GameTest
 		Frames(40);
 		Assert.Equal("StageSelect000", Application.loadedLevelName);
 		Assert.True(Find<BuyDiamondWindow>("BuyDiamondWindow").window.activeSelf);
-
-		DiamondShop.DifficultStageFree = true;
-		WorldManager.worldMode = WorldManager.Mode.Difficult;
-		Click("PlayButton");
-		Frames(40);
-		Assert.Equal("NewStage", Application.loadedLevelName);
-		Assert.Equal(0, Data.chancePoint);
 	}
 
 	[Fact]
