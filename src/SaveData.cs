@@ -25,7 +25,10 @@ public class SaveData : MonoBehaviour
 		public int diamondPoint;
 		public int coinNum = 100;
 		public int level = 1;
+		/// <summary>The normal world's stars per stage.</summary>
 		public List<int> stageStars = new List<int>();
+		/// <summary>The other worlds' stars per stage, by the name of their WorldManager.Mode.</summary>
+		public Dictionary<string, List<int>> worldStageStars = new Dictionary<string, List<int>>();
 		public float addChanceTimer;
 		public int lazerItem;
 		public int barrierItem;
@@ -53,8 +56,9 @@ public class SaveData : MonoBehaviour
 	public const int MaxChancePoint = 5;
 	/// <summary>Seconds for one life to refill.</summary>
 	public const float ChanceRecoverSeconds = 30 * 60;
-	/// <summary>The first stage behind the play lock.</summary>
-	public const int FirstPlayLockStage = 4;
+	/// <summary>The first stage behind the play lock: its 15-stage blocks pass stage 35, where
+	/// the block is 25 stages (5, 20, 35, 60).</summary>
+	public const int FirstPlayLockStage = 5;
 	/// <summary>Seconds before the time unlock opens the lock.</summary>
 	public const float PlayLockSeconds = 60 * 60;
 	private const string SaveKey = "SaveData";

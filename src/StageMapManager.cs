@@ -51,6 +51,11 @@ public class StageMapManager : MonoBehaviour
 
 	void Update()
 	{
+		// The stage in view stays among the stages that exist: with every stage cleared, the last.
+		if (WorldManager.GetStageNumber() > WorldManager.GetStageTotal())
+		{
+			WorldManager.SetStageNumber(WorldManager.GetStageTotal());
+		}
 		if (!shown)
 		{
 			shown = true;

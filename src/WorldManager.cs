@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
-/// Which world is played, which stage and map page are chosen, and the stars earned per stage.
+/// Which world is played, which stage and map page are chosen, and the stars earned per stage in
+/// each world.
 /// </summary>
 public static class WorldManager
 {
@@ -63,9 +65,20 @@ public static class WorldManager
 		return (int)worldMode * 1000 + stageNumber;
 	}
 
+	/// <summary>The stars of the world played: the normal world's are data.stageStars.</summary>
 	public static List<int> GetStageStars()
 	{
-		return SaveData.instance.data.stageStars;
+		SaveData.Data data = SaveData.instance.data;
+		if (worldMode == Mode.Normal)
+		{
+			return data.stageStars;
+		}
+		string key = worldMode.ToString();
+		if (!data.worldStageStars.ContainsKey(key))
+		{
+			data.worldStageStars[key] = new List<int>();
+		}
+		return data.worldStageStars[key];
 	}
 
 	public static int GetStageStarsCount()
@@ -78,10 +91,17 @@ public static class WorldManager
 		return StageData.StageTotal;
 	}
 
-	/// <summary>Stores the rebuilt star list and saves it.</summary>
+	/// <summary>Stores the rebuilt star list of the world played and saves it.</summary>
 	public static void SaveStarData(List<int> stageStars, int stageNumber, int starTotal)
 	{
-		SaveData.instance.data.stageStars = stageStars;
+		if (worldMode == Mode.Normal)
+		{
+			SaveData.instance.data.stageStars = stageStars;
+		}
+		else
+		{
+			SaveData.instance.data.worldStageStars[worldMode.ToString()] = stageStars;
+		}
 		SaveData.instance.Save();
 	}
 
@@ -101,13 +121,14 @@ public static class WorldManager
 		return total;
 	}
 
-	/// <summary>Stars earned on all stages.</summary>
+	/// <summary>Stars earned on all stages of every world.</summary>
 	public static int getStageStarsNumAll()
 	{
-		int total = 0;
-		foreach (int stars in GetStageStars())
+		SaveData.Data data = SaveData.instance.data;
+		int total = data.stageStars.Sum();
+		foreach (List<int> stars in data.worldStageStars.Values)
 		{
-			total += stars;
+			total += stars.Sum();
 		}
 		return total;
 	}

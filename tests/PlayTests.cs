@@ -253,8 +253,15 @@ public class PlayTests : GameTest
 		Assert.Equal(new List<int> { 3, 3, 2 }, Data.stageStars);
 		NewStageModeManager.SaveStarData(4, 1);
 		Assert.Equal(new List<int> { 3, 3, 2, 1 }, Data.stageStars);
+
+		// Each world keeps its own stars; the level counts them all.
+		WorldManager.worldMode = WorldManager.Mode.Difficult;
+		NewStageModeManager.SaveStarData(1, 2);
+		Assert.Equal(new List<int> { 2 }, WorldManager.GetStageStars());
+		Assert.Equal(9 + 2, WorldManager.getStageStarsNumAll());
 		SaveData.instance.Load();
 		Assert.Equal(new List<int> { 3, 3, 2, 1 }, Data.stageStars);
+		Assert.Equal(new List<int> { 2 }, WorldManager.GetStageStars());
 	}
 
 	[Fact]

@@ -141,7 +141,7 @@ public class ServiceTests : GameTest
 		Buy(BillingProductId.lifepoint);
 		Assert.Equal(10, Data.chancePoint);
 		Buy(BillingProductId.stageunlock);
-		Assert.Equal(19, Data.playLockStage);
+		Assert.Equal(20, Data.playLockStage);
 		Buy(BillingProductId.continueticket);
 		Buy(BillingProductId.eventcontinueticket);
 		Assert.Equal(1, Data.continuePoint);

@@ -127,18 +127,18 @@ public class StageSelectTests : GameTest
 	public void ALockedStageIsFreedByAnUnlock()
 	{
 		Start();
-		Cleared(2, 2, 2);
-		OpenStage(4);
+		Cleared(2, 2, 2, 2);
+		OpenStage(5);
 		Assert.True(Manager.playLock.activeSelf);
 		Assert.Equal("PlayButton does not take taps now", Commands.Click("PlayButton"));
 		Click("BuyLockStageButton");
 		Frames(1);
 		Assert.True(Manager.playLockWindow.window.activeSelf);
-		Assert.Equal("Stage1～3 total star", Manager.unlockStarTitleLabel.text);
-		Assert.Equal("6/6", Manager.unlockStarLabel.text);
+		Assert.Equal("Stage1～4 total star", Manager.unlockStarTitleLabel.text);
+		Assert.Equal("8/8", Manager.unlockStarLabel.text);
 
 		Click("UnlockStarButton");
-		Assert.Equal(19, Data.playLockStage);
+		Assert.Equal(20, Data.playLockStage);
 		Frames(2);
 		Assert.False(Manager.playLockWindow.window.activeSelf);
 		Frames(70);
@@ -153,8 +153,8 @@ public class StageSelectTests : GameTest
 	public void EachUnlockHasItsCondition()
 	{
 		Start();
-		Cleared(2, 2, 1);
-		OpenStage(4);
+		Cleared(2, 2, 2, 1);
+		OpenStage(5);
 		var manager = Manager;
 		var text = manager.playLockTextWindow;
 
@@ -170,24 +170,44 @@ public class StageSelectTests : GameTest
 		Click("BuyLockStageButton");
 		Frames(1);
 		Click("Billing_stageunlock");
-		Assert.Equal(4, Data.playLockStage);
+		Assert.Equal(5, Data.playLockStage);
 
 		// Each condition met frees the next block: 15 stages, 25 from stage 35.
 		Data.battleNum = 15;
 		Send("StageSelectManager", "StageUnlockStrokeButton");
-		Assert.Equal(19, Data.playLockStage);
+		Assert.Equal(20, Data.playLockStage);
 		Assert.Equal(1, Data.unlockBattle);
 		Data.playLockTimer = 0.5f;
 		Frames(31);
 		Send("StageSelectManager", "StageUnlockTimeButton");
-		Assert.Equal(34, Data.playLockStage);
+		Assert.Equal(35, Data.playLockStage);
 		Data.diamondPoint = 10;
 		Send("StageSelectManager", "StageUnlockDiamondButton");
 		Assert.Equal(0, Data.diamondPoint);
-		Assert.Equal(49, Data.playLockStage);
-		Data.playLockStage = 35;
-		SaveData.instance.AddPlayLockStage(SaveData.PlayUnlockType.Ticket);
 		Assert.Equal(60, Data.playLockStage);
+	}
+
+	[Fact]
+	public void TheMapEndsOnTheLastBuiltInStage()
+	{
+		Start();
+		Data.playLockStage = 20;
+		Cleared(3, 3, 3, 3, 3, 3, 3, 3);
+		Restart();
+		// Stage 9, where the laser can first be chosen, is built in.
+		Click("StageIcon");
+		Frames(1);
+		Assert.Equal("STAGE:9", Find<UILabel>("StageNumLabel").text);
+		Assert.False(Manager.jokerDeck.lockSprite.gameObject.activeSelf);
+
+		Data.stageStars.Add(3);
+		Restart();
+		Assert.Equal("9", Find<StageIcon>("StageIcon").numLabel.text);
+		Click("StageIcon");
+		Frames(1);
+		Click("PlayButton");
+		Frames(40);
+		Assert.Equal("NewStage", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -217,6 +237,8 @@ public class StageSelectTests : GameTest
 		Send("Header", "SetDifficultWorld");
 		Frames(40);
 		Assert.Equal(WorldManager.Mode.Difficult, WorldManager.worldMode);
+		// The difficult world opens on its own first stage without stars.
+		Assert.Equal("1", Find<StageIcon>("StageIcon").numLabel.text);
 		Assert.Equal(StageMapManager.Mode.Difficult, StageMapManager.CurrentMode);
 		Assert.Equal(Color.magenta, Manager.rankingStarSprite.color);
 		Assert.Equal("normal", Find<UISprite>("difficultButtonSprite").spriteName);
