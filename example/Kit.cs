@@ -51,10 +51,16 @@ namespace GameHost
 		/// any, to target when tapped.</summary>
 		public static GameObject Button(string name, Transform parent, MonoBehaviour target, string method, float x = 0, float y = 0, string argument = null)
 		{
-			var sprite = Sprite(name, parent, "bt_" + name.ToLower(), x, y, 120, 60);
-			sprite.gameObject.AddComponent<BoxCollider>();
-			sprite.gameObject.AddComponent<UIButton>();
-			return Also(sprite.gameObject, target, method, argument);
+			return Tappable(Sprite(name, parent, "bt_" + name.ToLower(), x, y, 120, 60).gameObject, target, method, argument);
+		}
+
+		/// <summary>The object takes taps: a collider, and a button that sends method, with the
+		/// argument if any, to target.</summary>
+		public static GameObject Tappable(GameObject go, MonoBehaviour target, string method, string argument = null)
+		{
+			go.AddComponent<BoxCollider>();
+			go.AddComponent<UIButton>();
+			return Also(go, target, method, argument);
 		}
 
 		/// <summary>The button also sends method, with the argument if any, to target.</summary>

@@ -81,9 +81,7 @@ namespace GameHost
 		public static StageItem Item(string name, Transform parent, BuyDiamondWindow.Category category, BuyDiamondWindow buyWindow, MonoBehaviour manager, float x)
 		{
 			var item = Kit.Add<StageItem>(name, parent, x, 0);
-			item.gameObject.AddComponent<BoxCollider>();
-			item.gameObject.AddComponent<UIButton>();
-			Kit.Also(item.gameObject, manager, "UseItem", category.ToString());
+			Kit.Tappable(item.gameObject, manager, "UseItem", category.ToString());
 			item.buyButton = BuyButton("BuyButton", item.transform, category, 1, buyWindow);
 			item.itemSprite = Kit.Sprite("ItemSprite", item.transform, "item_" + category.ToString().ToLower());
 			item.checkSprite = Kit.Sprite("Check", item.transform, "check", 30, 30);
