@@ -166,7 +166,7 @@ namespace UnityEngine
 		internal static void Call(Component c, string methodName)
 		{
 			var method = FindMessage(c.GetType(), methodName, null);
-			if (method == null || method.GetParameters().Length != 0) { return; }
+			if (method == null) { return; }
 			try { method.Invoke(c, null); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 		}
