@@ -23,6 +23,7 @@ namespace GameHost
 			Engine.RegisterScene("NewStage", NewStageScene.Build);
 			Engine.RegisterScene("CreateStage", CreateStageScene.Build);
 			Engine.RegisterScene("VideoPoker", VideoPokerScene.Build);
+			Engine.RegisterScene("Cage", CageScene.Build);
 			Engine.Build(KeptObjects);
 			Application.LoadLevel(firstScene);
 		}

@@ -336,6 +336,25 @@ public class StageSelectTests : GameTest
 	}
 
 	[Fact]
+	public void TheHeaderMovesToTheCageAndBack()
+	{
+		Start();
+		Cleared(2);
+		Restart();
+		Click("SceneMoveButton");
+		Frames(40);
+		Assert.Equal("Cage", Application.loadedLevelName);
+		Assert.Equal("go_out", Header.sceneMoveButtonSprite.spriteName);
+		Click("FurnitureShopButton");
+		Frames(1);
+		Assert.True(Header.furnitureShopWindow.window.activeSelf);
+		Click("SceneMoveButton");
+		Frames(40);
+		Assert.Equal("StageSelect000", Application.loadedLevelName);
+		Assert.Equal("go_home", Header.sceneMoveButtonSprite.spriteName);
+	}
+
+	[Fact]
 	public void ALifeRefillsEveryHalfHourUpToFive()
 	{
 		Start();

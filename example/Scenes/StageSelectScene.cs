@@ -31,7 +31,7 @@ namespace GameHost
 			var noLife = Kit.Add<NoLifeWindow>("NoLife", root);
 			noLife.noLifeWindow = Kit.Window("NoLifeWindow", noLife.transform, 0, 0, false);
 			manager.noLifeWindow = noLife;
-			Header header = Header(root, manager, diamondShop, noLife);
+			Header header = Header(root, manager.lifePointBuyButton, diamondShop, noLife);
 			Kit.Field(manager, "header", header);
 
 			// The map: the icon of the stage in view, the page buttons and the user stage.
@@ -75,11 +75,13 @@ namespace GameHost
 			Kit.Fill(manager);
 		}
 
-		static Header Header(Transform root, StageSelectManager manager, MessageWindow diamondShop, NoLifeWindow noLife)
+		/// <summary>The header, as the map and the cage hold it; a scene without a life window passes
+		/// none.</summary>
+		public static Header Header(Transform root, BuyDiamondButton lifePointBuyButton, MessageWindow diamondShop, NoLifeWindow noLife)
 		{
 			var header = Kit.Add<Header>("Header", root, 0, 370);
 			Transform t = header.transform;
-			header.lifePointBuyButton = manager.lifePointBuyButton;
+			header.lifePointBuyButton = lifePointBuyButton;
 			header.diamondShopWindow = diamondShop;
 			header.shopWindow = ShopWindows.Shop(root);
 			header.coinShopWindow = ShopWindows.CoinShop(root);
@@ -105,7 +107,13 @@ namespace GameHost
 			header.sceneMoveButtonSprite = header.sceneMoveButton.GetComponent<UISprite>();
 			header.sceneMoveAnalyticsButton = header.sceneMoveButton.AddComponent<Cross.Android.Analytics.AnalyticsButton>();
 			header.SceneMoveButtonMessage = header.sceneMoveButton.AddComponent<TouchMessage>();
-			Kit.Fill(header);
+			header.furnitureShopWindow = Kit.Window("FurnitureShopWindow", root);
+			Transform furnitureShop = header.furnitureShopWindow.window.transform;
+			header.furnitureHelpObject = Kit.Obj("FurnitureHelp", furnitureShop, 0, 100);
+			header.furnitureShopTapJoyObject = Kit.Obj("FurnitureShopTapJoy", furnitureShop, 0, 100);
+			Kit.Button("CloseButton", furnitureShop, header.furnitureShopWindow, "Close", 0, -250);
+			header.furnitureShopButton = Kit.Button("FurnitureShopButton", t, header, "OpenFurnitureShopWindow", 40, -60);
+			Kit.Fill(header, "noLifeWindow");
 			((GameObject)Kit.Field(header, "difficultButtonLevelLockSprite")).SetActive(false);
 			return header;
 		}
