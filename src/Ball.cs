@@ -24,6 +24,7 @@ public class Ball : MonoBehaviour {
 	public BallManager ballManager;
 	public ParticleSystem particle;
 	public static float warpTime;
+	private static int warpFrame;
 	private bool paddleFrameCombo = false;
 	
 	void Start () {
@@ -35,7 +36,11 @@ public class Ball : MonoBehaviour {
 			sprite.enabled = false;
 			return;
 		}
-		warpTime += Time.deltaTime;
+		// warpTime is shared by all balls, so only the first ball to move in a frame advances it.
+		if (warpFrame != Time.frameCount) {
+			warpFrame = Time.frameCount;
+			warpTime += Time.deltaTime;
+		}
 		if (strongFlag) {
 			strongTimer += Time.deltaTime;
 			sprite.spriteName = "ball_2";
@@ -132,6 +137,7 @@ public class Ball : MonoBehaviour {
 												// block.
 												moveX = -moveX * knum4;
 												moveY *= knum4;
+												blockmanager.blocks [i, j].hitFrameConbo = true;
 											}
 										} else {
 											if (blockmanager.blocks [i, j].hitFrameConbo == false) {
@@ -155,7 +161,7 @@ public class Ball : MonoBehaviour {
 													}
 												} else {
 													if (!strongFlag) {
-														if (moveX < 0) {
+														if (moveX > 0) {
 															moveX = -moveX;
 														}
 														if (transform.localPosition.y < blockmanager.blocks [i, j].transform.localPosition.y - blockmanager.blocks [i, j].sprite.height / 2 + sprite.height / 6 && moveY > 0) {
@@ -201,6 +207,7 @@ public class Ball : MonoBehaviour {
 												float knum4 = speedXY / (Mathf.Abs (moveX) + Mathf.Abs (moveY));
 												moveX = -moveX * knum4;
 												moveY *= knum4;
+												blockmanager.blocks [i, j].hitFrameConbo = true;
 											}
 										} else {
 											if (blockmanager.blocks [i, j].hitFrameConbo == false) {
@@ -258,6 +265,7 @@ public class Ball : MonoBehaviour {
 												float knum4 = speedXY / (Mathf.Abs (moveX) + Mathf.Abs (moveY));
 												moveX = moveX * knum4;
 												moveY = -moveY * knum4;
+												blockmanager.blocks [i, j].hitFrameConbo = true;
 											}
 										} else {
 											if (blockmanager.blocks [i, j].hitFrameConbo == false) {
@@ -294,6 +302,7 @@ public class Ball : MonoBehaviour {
 												float knum4 = speedXY / (Mathf.Abs (moveX) + Mathf.Abs (moveY));
 												moveX = moveX * knum4;
 												moveY = -moveY * knum4;
+												blockmanager.blocks [i, j].hitFrameConbo = true;
 											}
 										} else {
 											if (blockmanager.blocks [i, j].hitFrameConbo == false) {

@@ -31,9 +31,14 @@ public class CreateBlockManager : MonoBehaviour
             blockBase.transform.localPosition = new Vector3(-215, 322, 0);
             blockOffsetY = blockOffsetX;
         }
-        blocks = new CreateBlock[numY, numX];
-        // Reset before loading so the count reflects only this stage's blocks.
+        // A second run keeps the cells made by the first, since the template is hidden by then.
+        if (blocks == null)
+        {
+            blocks = new CreateBlock[numY, numX];
+        }
+        // Reset before loading so the count and the warps reflect only this stage's blocks.
         CreateBlock.blockNum = 0;
+        WarpIndexX1 = WarpIndexY1 = WarpIndexX2 = WarpIndexY2 = 0;
        
         for (int i = 0; i < numY; i++)
         {

@@ -926,8 +926,8 @@ public class Header : MonoBehaviour
 	/// </summary>
 	private void InitDifficultButton( bool cageSceneFlag )
 	{
-		//ボタンを非アクティブにする
-		difficultButton.SetActive( false );
+		// The button stands on the map and not in the cage; with no stars InitSceneObject hides it.
+		difficultButton.SetActive( !cageSceneFlag );
 		// The button shows the mode it would switch to, so normal mode displays the difficult art.
 		if ( WorldManager.worldMode == WorldManager.Mode.Normal )
 		{

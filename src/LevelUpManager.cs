@@ -152,9 +152,6 @@ public class LevelUpManager : MonoBehaviour
 				// Refills to five; counts of five or more are kept.
 				SaveData.instance.data.chancePoint = 5;
 			}
-			
-			// Saved before the level increment below.
-			SaveData.instance.Save();
 		}
 		else
 		{
@@ -166,6 +163,8 @@ public class LevelUpManager : MonoBehaviour
 		
 		// Raised after the reward, so the reward is read from the level being entered.
 		SaveData.instance.data.level++;
+		// The reward and the raised level are saved together.
+		SaveData.instance.Save();
 		// Reloaded so current and next level match the new level.
 		SaveData.instance.LoadLevel();
 	}

@@ -48,6 +48,11 @@ public class Loading : Singleton<Loading>
 	/// The loadingSprite default.
 	/// </summary>
 	private string loadingSpriteName = string.Empty;
+
+	/// <summary>
+	/// Whether On has kept the sprite name and depth that Off puts back.
+	/// </summary>
+	private bool defaultsKept = false;
 	#endregion
 
 	#region メソッド
@@ -90,7 +95,10 @@ public class Loading : Singleton<Loading>
 		if( Loading.Instance.loadingSprite != null )
 		{
 			// ローディングスプライトの名前を初期化
-			Loading.Instance.loadingSpriteName = Loading.Instance.loadingSprite.spriteName;
+			if( Loading.Instance.defaultsKept == false )
+			{
+				Loading.Instance.loadingSpriteName = Loading.Instance.loadingSprite.spriteName;
+			}
 
 			// スプライト指定がある場合
 			if( string.IsNullOrEmpty(spriteName) == false )
@@ -104,7 +112,10 @@ public class Loading : Singleton<Loading>
 		if( Loading.Instance.panel != null )
 		{
 			// 奥行きを一時保存
-			Loading.Instance.depth = Loading.Instance.panel.depth;
+			if( Loading.Instance.defaultsKept == false )
+			{
+				Loading.Instance.depth = Loading.Instance.panel.depth;
+			}
 			
 			// 強制全面表示の場合
 			if( force == true )
@@ -120,6 +131,7 @@ public class Loading : Singleton<Loading>
 			// アクティブを変更
 			Loading.Instance.backgroundSprite.gameObject.SetActive(background);
 		}
+		Loading.Instance.defaultsKept = true;
 	}
 	
 	/// <summary>
@@ -145,15 +157,15 @@ public class Loading : Singleton<Loading>
 			Loading.Instance.root.gameObject.SetActive(false);
 		}
 		
-		// ローディングスプライトがある場合
-		if( Loading.Instance.loadingSprite != null )
+		// ローディングスプライトがあり、Onが名前を保存した場合
+		if( Loading.Instance.loadingSprite != null && Loading.Instance.defaultsKept == true )
 		{
 			// ローディングスプライトの名前を戻す
 			Loading.Instance.loadingSprite.spriteName = Loading.Instance.loadingSpriteName;
 		}
 
-		// パネルがある場合
-		if( Loading.Instance.panel != null )
+		// パネルがあり、Onが奥行きを保存した場合
+		if( Loading.Instance.panel != null && Loading.Instance.defaultsKept == true )
 		{
 			// 奥行きを戻す
 			Loading.Instance.panel.depth = Loading.Instance.depth;
@@ -165,6 +177,7 @@ public class Loading : Singleton<Loading>
 			// アクティブを変更
 			Loading.Instance.backgroundSprite.gameObject.SetActive(false);
 		}
+		Loading.Instance.defaultsKept = false;
 	}
 	#endregion
 }

@@ -1473,6 +1473,9 @@ public class NewStageModeManager : MonoBehaviour
             }
             --SaveData.instance.data.bigItem;
         }
+        // The reserved diamonds are spent now, so the reservation is cleared.
+        diamondDummy = 0;
+        diamondDummyNow = 0;
         buyFlag = true;
     }
 

@@ -224,5 +224,13 @@ public class EditorTests : GameTest
 		Frames(2);
 		Assert.Equal(CreateBlock.Mode.Hard, Find<CreateBlock>("Block3_3").blockmode);
 		Assert.Equal(2, CreateBlock.blockNum);
+
+		// Loading the layout again keeps the same cells in the grid.
+		var grid = Find<CreateBlockManager>("CreateBlockManager");
+		CreateBlock cell = grid.blocks[3, 3];
+		grid.StartCreate();
+		Assert.Same(cell, grid.blocks[3, 3]);
+		Assert.True(cell.gameObject.activeInHierarchy);
+		Assert.Equal(CreateBlock.Mode.Hard, cell.blockmode);
 	}
 }

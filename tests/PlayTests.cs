@@ -184,6 +184,62 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
+	public void ABlockTurnsTheBallAwayOncePerContact()
+	{
+		WorldManager.SetStageNumber(2);
+		Start("NewStage");
+		Launch();
+		Ball ball = MainBall;
+		void Touching(Block block, float x, float y, float moveX, float moveY)
+		{
+			ball.transform.localPosition = block.transform.localPosition + new Vector3(x, y, 0);
+			ball.moveX = moveX;
+			ball.moveY = moveY;
+		}
+
+		// A bottom-hard block sends back a ball that comes at its left side.
+		Block bottomHard = Find<Block>("Bottom_Hard_Block5_3");
+		Touching(bottomHard, -21, 0, 3, 4);
+		Frames(1);
+		Assert.Equal(-3f, ball.moveX);
+		Assert.True(bottomHard.sprite.enabled);
+
+		// A bumper turns and speeds the ball once while it stays in contact, from the side by a
+		// tenth, from above by a quarter.
+		Block side = Find<Block>("Block4_2");
+		side.blockmode = Block.Mode.Bumper;
+		Touching(side, -11, 0, 3, 4);
+		Frames(2);
+		Assert.Equal(-3.3f, ball.moveX, 3);
+		Assert.Equal(4.4f, ball.moveY, 3);
+		Block top = Find<Block>("Block4_6");
+		top.blockmode = Block.Mode.Bumper;
+		Touching(top, 0, 16, 3, -4);
+		Frames(2);
+		Assert.Equal(3.75f, ball.moveX, 3);
+		Assert.Equal(5f, ball.moveY, 3);
+	}
+
+	[Fact]
+	public void AnItemBoughtInTheTrayIsChargedOnce()
+	{
+		Start("NewStage");
+		var manager = Manager;
+		Data.diamondPoint = 5;
+		Data.stageStars = new List<int> { 3, 3 };
+		manager.zanki = 2;
+		Frames(1);
+		Click("BigItem");
+		Frames(10);
+		Assert.Equal("2", manager.diamondNumDummy.text);
+		Click("ItemOkButton");
+		Frames(10);
+		Assert.Equal(2, Data.diamondPoint);
+		Assert.True(manager.diamondNum.gameObject.activeSelf);
+		Assert.Equal("2", manager.diamondNum.text);
+	}
+
+	[Fact]
 	public void StarsComeFromTheStageScoresAndEachLifeLeftAddsATenth()
 	{
 		Start("NewStage");
@@ -304,6 +360,9 @@ public class PlayTests : GameTest
 		Assert.Equal(5, Data.diamondPoint);
 		Assert.Equal(5, Data.chancePoint);
 		Assert.Equal("1　→　2", levelUp.levelText.text);
+		// The raised level is saved with its reward.
+		SaveData.instance.Load();
+		Assert.Equal(2, Data.level);
 
 		// One level a stage: a second call does nothing.
 		Data.stageStars = new List<int> { 3, 3 };

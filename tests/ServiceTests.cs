@@ -203,6 +203,11 @@ public class ServiceTests : GameTest
 		UISprite sprite = (UISprite)Kit.Field(loading.GetComponent<Loading>(), "loadingSprite");
 		UISprite background = (UISprite)Kit.Field(loading.GetComponent<Loading>(), "backgroundSprite");
 		sprite.spriteName = "loading";
+		panel.depth = 3;
+		// Hiding the overlay when it is already hidden changes nothing.
+		Loading.Off();
+		Assert.Equal("loading", sprite.spriteName);
+		Assert.Equal(3, panel.depth);
 
 		Loading.On(true, true, "loading_cat");
 		Assert.True(root.activeSelf);
@@ -211,12 +216,12 @@ public class ServiceTests : GameTest
 		Assert.Equal("loading_cat", sprite.spriteName);
 		Loading.Off();
 		Assert.False(root.activeSelf);
-		Assert.Equal(0, panel.depth);
+		Assert.Equal(3, panel.depth);
 		Assert.False(background.gameObject.activeSelf);
 		Assert.Equal("loading", sprite.spriteName);
 
 		Loading.On();
-		Assert.Equal(0, panel.depth);
+		Assert.Equal(3, panel.depth);
 		Assert.False(background.gameObject.activeSelf);
 	}
 

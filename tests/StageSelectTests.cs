@@ -234,7 +234,7 @@ public class StageSelectTests : GameTest
 		Assert.Equal(1, WorldManager.GetWorldNumber());
 		Assert.Equal("4", Find<StageIcon>("StageIcon").numLabel.text);
 
-		Send("Header", "SetDifficultWorld");
+		Click("DifficultButton");
 		Frames(40);
 		Assert.Equal(WorldManager.Mode.Difficult, WorldManager.worldMode);
 		// The difficult world opens on its own first stage without stars.
@@ -345,6 +345,7 @@ public class StageSelectTests : GameTest
 		Frames(40);
 		Assert.Equal("Cage", Application.loadedLevelName);
 		Assert.Equal("go_out", Header.sceneMoveButtonSprite.spriteName);
+		Assert.Null(GameObject.Find("DifficultButton"));
 		Click("FurnitureShopButton");
 		Frames(1);
 		Assert.True(Header.furnitureShopWindow.window.activeSelf);
