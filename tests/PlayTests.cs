@@ -237,6 +237,15 @@ public class PlayTests : GameTest
 		Assert.Equal(2, Data.diamondPoint);
 		Assert.True(manager.diamondNum.gameObject.activeSelf);
 		Assert.Equal("2", manager.diamondNum.text);
+
+		// The next life offers the tray again: its OK charges nothing more.
+		Launch();
+		LoseBall();
+		Launch();
+		Assert.True(manager.itemObj.activeSelf);
+		Click("ItemOkButton");
+		Frames(10);
+		Assert.Equal(2, Data.diamondPoint);
 	}
 
 	[Fact]

@@ -122,7 +122,7 @@ namespace GameHost
 			manager.barrierItem = ShopWindows.Item("BarrierItem", manager.itemObj.transform, BuyDiamondWindow.Category.Barrier, buyWindow, manager, 0);
 			manager.bigItem = ShopWindows.Item("BigItem", manager.itemObj.transform, BuyDiamondWindow.Category.Big, buyWindow, manager, 120);
 			manager.itemHelpLabel = Kit.Label("ItemHelpLabel", manager.itemObj.transform, string.Empty, 0, -60);
-			Kit.Button("ItemOkButton", manager.itemObj.transform, manager, "BuyItem", 60, -120);
+			Kit.Also(Kit.Button("ItemOkButton", manager.itemObj.transform, manager, "BuyItem", 60, -120), manager, "BuyEnd");
 			Kit.Button("ItemCancelButton", manager.itemObj.transform, manager, "CancelItem", -60, -120);
 
 			// The continue offer after the last life, with its countdown.
